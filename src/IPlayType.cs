@@ -1,0 +1,21 @@
+using System;
+namespace jukebox
+{
+	/// <summary>
+	/// MetaDataを出力することに対するクラス
+	/// </summary>
+	public interface IPlayType
+	{
+		//この３つのメソッドさえ実装すればＯＫ 
+		
+		//代入値は コンテントタイプ
+		String getContentType();
+
+		//代入値は 各プレイヤで使われる名称
+		String getProtocol();
+
+		//代入値は  文字列化されたメタデータ（各プレイヤによって出力は異なる）
+		String getMetaData(String serverPath ,  clip[] clipList);
+
+	}
+}
