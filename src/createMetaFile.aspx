@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="createMetaFile.aspx.cs" AutoEventWireup="false" Inherits="jukebox.createMetaFile" %>
