@@ -124,8 +124,8 @@ namespace jukebox
 			// same way.
 			string tmp = fileName.Replace(@"\","/");
 			// Keeps everything from the first slash on, e.g. "C:\music\a.rm" gives "/music/a.rm".
-			// A value with no slash makes IndexOf return -1 and Substring throws.
-			string ret = tmp.Substring(tmp.IndexOf("/"));
+			// A bare file name with no slash gets one in front, e.g. "a.rm" gives "/a.rm".
+			string ret = (tmp.IndexOf("/") < 0) ? "/" + tmp : tmp.Substring(tmp.IndexOf("/"));
 			return ret;
 
 		}

@@ -61,8 +61,7 @@ namespace jukebox
 			System.Int32 index = 0;
 			System.Boolean flgGetIndex;
 			try{
-				// Without a parseable index the request plays every matching clip. Index still
-				// stays 0 and picks albumList[0], so an empty album list throws even then.
+				// Without a parseable index the request plays every matching clip.
 				index = System.Int32.Parse(Request.QueryString["index"]);
 				flgGetIndex = true;
 			}catch{
@@ -109,9 +108,9 @@ namespace jukebox
 				System.Collections.ArrayList 	albumList = playListObject.albumList;
 				System.Collections.ArrayList 	clipList = playListObject.clipList;
 				
-				// The album name is read even when no index was given. An index past the album
-				// count throws.
-				System.String albumName = ((clip)albumList[index]).album;
+				// An index outside the album list (or an empty list) selects no album, so the
+				// metafile then holds no clips.
+				System.String albumName = (index >= 0 && index < albumList.Count) ? ((clip)albumList[index]).album : null;
 				System.Collections.ArrayList tmpList = new System.Collections.ArrayList();
 				foreach(clip c in clipList){
 					//アルバム選択ならアルバム名に一致

@@ -16,7 +16,7 @@
 			<ItemTemplate>
 				<TR>
 					<TD><%# DataBinder.Eval(Container.DataItem, "title") %></TD>
-					<TD><A href="<%# protocol + serverPath + DataBinder.Eval(Container.DataItem, "fileName") %>"><%# protocol + serverPath + DataBinder.Eval(Container.DataItem, "fileName") %></A></TD>
+					<TD><A href="<%# Server.HtmlEncode(protocol + serverPath + DataBinder.Eval(Container.DataItem, "fileName")) %>"><%# Server.HtmlEncode(protocol + serverPath + DataBinder.Eval(Container.DataItem, "fileName")) %></A></TD>
 				</TR>
 			</ItemTemplate>
 			<FooterTemplate></TABLE></FooterTemplate>

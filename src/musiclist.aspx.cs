@@ -88,8 +88,11 @@ namespace jukebox
 				ArrayList clipList = playListObject.clipList;
 				// selectIndex is an album position after the genre filter has run, so it must come
 				// from the same genre list the caller showed.
-				this.albumName = ((clip)albumList[selectIndex]).album;
-				this.artistName = ((clip)albumList[selectIndex]).artist;
+				// An index outside the album list shows no album and no tracks.
+				if(selectIndex >= 0 && selectIndex < albumList.Count){
+					this.albumName = ((clip)albumList[selectIndex]).album;
+					this.artistName = ((clip)albumList[selectIndex]).artist;
+				}
 
 				//　最後に表示クリップ一覧をつくり　バインド
 				//　インデックスで指定したアルバムに当てはまるクリップを抽出し、表示する。

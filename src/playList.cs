@@ -62,9 +62,7 @@ namespace jukebox
 			//シフトＪＩＳ、ＵＴＦ－８表記への置換
 			string old = "<?xml version=\"1.0\"?>";
 			string newStr = "<?xml version=\"1.0\" encoding=\"SJIS\" ?>";
-			// The result of Replace is discarded, so this constructor keeps the original
-			// declaration unchanged.
-			rmpStr.Replace(old , newStr);
+			rmpStr = rmpStr.Replace(old , newStr);
 
 			//プレイリスト中の＆を「&amp;」に置換
 			rmpStr = refEncode(rmpStr);

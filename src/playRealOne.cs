@@ -38,8 +38,8 @@ namespace jukebox
 		/// ！！！はっきりしいないが、ライブ配信のときにまずい文字列があれば対策する準備をしておく
 		private static string refEncode(string dat){
 	
-			 dat = dat.Replace("\"", "&quot;");
 			 dat = dat.Replace("&", "&amp;");
+			 dat = dat.Replace("\"", "&quot;");
 			 dat = dat.Replace("'", "&apos;");
 			 dat = dat.Replace("<", "&lt;");
 			 dat = dat.Replace(">", "&gt;");

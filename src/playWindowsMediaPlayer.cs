@@ -32,9 +32,8 @@ namespace jukebox
 			for(int i = 0 ; i < clipList.Length ; i++){
 				clip c = clipList[i];
 				retVal.Append("<Entry>");
-				// Paths are put into the Href attribute without escaping. A quote or ampersand in
-				// a path breaks the XML.
-				retVal.Append("<Ref Href=\"" + getProtocol() + serverPath + c.fileName + "\"/>");
+				// The URL is escaped so that a quote, ampersand or angle bracket in a path keeps the XML valid.
+				retVal.Append("<Ref Href=\"" + System.Security.SecurityElement.Escape(getProtocol() + serverPath + c.fileName) + "\"/>");
 				retVal.Append("</Entry>");
 			}
 			retVal.Append("</ASX>");

@@ -49,6 +49,7 @@ namespace jukebox.tests
 			Assert.Equal("ゼット", c.artist);
 			Assert.Equal("Z & Y", c.title);
 			Assert.Equal("/m/b/1.rm", c.fileName);
+			Assert.Equal("/bare.rm", new clip("bare.rm").fileName);
 		}
 	}
 }

@@ -128,6 +128,10 @@ namespace jukebox.tests
 			Assert.DoesNotContain("haru", page);
 			Assert.Contains("\"createMetaFile.aspx?" + query + "\"", page);
 			Assert.Contains("\"createMetaFile.aspx?" + query + "&random=true\"", page);
+			// アルバム数を超えるインデックスはアルバムも曲も出さない
+			page = body(get(site.client(), "musiclist.aspx?genre=ALL&index=9&playListIndex=" + fav));
+			Assert.Contains("アルバム：<BR>", page);
+			Assert.DoesNotContain("rtsp://", page);
 		}
 
 		[Fact]
@@ -142,6 +146,9 @@ namespace jukebox.tests
 			Assert.Equal("rtsp://127.0.0.1/music/evening/blue_hour.rm", all[0]);
 			Assert.Equal(new[]{"rtsp://127.0.0.1/music/haru/sakura.rm", "rtsp://127.0.0.1/music/haru/kaze.rm"},
 				metaFile("genre=" + HttpUtility.UrlEncode("ポップス") + "&playListIndex=" + fav, out type));
+			// アルバム数を超えるインデックスや曲のないジャンルは空のメタファイル
+			Assert.Equal("", body(get(site.client(), "createMetaFile.aspx?genre=ALL&index=9&playListIndex=" + fav)));
+			Assert.Equal("", body(get(site.client(), "createMetaFile.aspx?genre=Blues&playListIndex=" + fav)));
 		}
 
 		[Fact]

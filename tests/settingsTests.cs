@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Xml;
 using Xunit;
 using static jukebox.tests.siteServer;
@@ -19,7 +20,9 @@ namespace jukebox.tests
 		static string makeFolder()
 		{
 			Directory.CreateDirectory(folder);
-			File.Copy(Path.Combine(root, "src/playList/classics.RMP"), Path.Combine(folder, "mine.RMP"), true);
+			// & と " を含むパスにする
+			Encoding sjis = Encoding.GetEncoding("Shift_JIS");
+			File.WriteAllText(Path.Combine(folder, "mine.RMP"), File.ReadAllText(Path.Combine(root, "src/playList/classics.RMP"), sjis).Replace("02.rm", "R&B \"2\".rm"), sjis);
 			return folder;
 		}
 	}
@@ -49,6 +52,8 @@ namespace jukebox.tests
 			Assert.Equal(new[]{"mine"}, options(body(get(site.client(), "")), "PlayListSelect"));
 			string page = body(get(site.client(), "musiclist.aspx?genre=ALL&index=0&playListIndex=0"));
 			Assert.Contains(">mms://media.example/music/daybreak/swing.rm</A>", page);
+			page = body(get(site.client(), "musiclist.aspx?genre=ALL&index=1&playListIndex=0"));
+			Assert.Contains("<A href=\"mms://media.example/music/kumikyoku/R&amp;B &quot;2&quot;.rm\">", page);
 		}
 
 		[Fact]
@@ -58,7 +63,7 @@ namespace jukebox.tests
 			Assert.Equal("video/x-ms-asf", r.Content.Headers.ContentType.MediaType);
 			XmlDocument asx = new XmlDocument();
 			asx.LoadXml(body(r));
-			Assert.Equal(new[]{"mms://media.example/music/kumikyoku/01.rm", "mms://media.example/music/kumikyoku/02.rm"},
+			Assert.Equal(new[]{"mms://media.example/music/kumikyoku/01.rm", "mms://media.example/music/kumikyoku/R&B \"2\".rm"},
 				asx.SelectNodes("/ASX/Entry/Ref/@Href").Cast<XmlNode>().Select(n => n.Value));
 		}
 	}
