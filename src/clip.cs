@@ -125,7 +125,8 @@ namespace jukebox
 			string tmp = fileName.Replace(@"\","/");
 			// Keeps everything from the first slash on, e.g. "C:\music\a.rm" gives "/music/a.rm".
 			// A bare file name with no slash gets one in front, e.g. "a.rm" gives "/a.rm".
-			string ret = (tmp.IndexOf("/") < 0) ? "/" + tmp : tmp.Substring(tmp.IndexOf("/"));
+			int pos = tmp.IndexOf("/");
+			string ret = (pos < 0) ? "/" + tmp : tmp.Substring(pos);
 			return ret;
 
 		}
