@@ -105,7 +105,7 @@ namespace jukebox
 				//リピータ－のデータバインド
 				Repeater1.DataSource = albumList;
 				Repeater1.DataBind();
-			 };
+			 }
 			
 		}
 		#endregion

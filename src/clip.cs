@@ -126,8 +126,7 @@ namespace jukebox
 			// Keeps everything from the first slash on, e.g. "C:\music\a.rm" gives "/music/a.rm".
 			// A bare file name with no slash gets one in front, e.g. "a.rm" gives "/a.rm".
 			int pos = tmp.IndexOf("/");
-			string ret = (pos < 0) ? "/" + tmp : tmp.Substring(pos);
-			return ret;
+			return (pos < 0) ? "/" + tmp : tmp.Substring(pos);
 
 		}
 		#endregion

@@ -52,7 +52,7 @@ namespace jukebox
 			//まずホストを決める
 			System.String host;
 			if( ((System.String)Application["StreamingURL"]).Equals("") ){
-				host = Request.Url.Host;;
+				host = Request.Url.Host;
 			}else{
 				host = (System.String)Application["StreamingURL"];
 			}

@@ -24,7 +24,7 @@ namespace jukebox
 		{
 			StringBuilder retVal = new StringBuilder();
 			for(int i = 0 ; i < clipList.Length ; i++){
-				clip c = (clip)clipList[i];
+				clip c = clipList[i];
 				// Each URL is on its own line. fileName starts with "/", so it joins straight onto
 				// the host.
 				retVal.Append(getProtocol() + serverPath + c.fileName + "\n");
