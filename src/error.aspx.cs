@@ -38,7 +38,6 @@ namespace jukebox
 		}
 		#endregion
 		#region Web フォーム デザイナで生成されたコード
- #region Web フォーム デザイナで生成されたコード 
 		
 		override protected void OnInit(EventArgs e)
 		{
@@ -50,7 +49,6 @@ namespace jukebox
 		{    
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
- #endregion
 		#endregion
 	}
 }
