@@ -61,11 +61,11 @@ namespace jukebox
 			// Only a new session loads the playlist from disk. Later requests reuse the session
 			// copy.
 			if(this.Session.IsNewSession){
-				System.String folderPass = (string)Application["PlayListFilePath"];
-				if(folderPass.Equals("") ) folderPass = Server.MapPath("playList");
+				System.String folderPath = (string)Application["PlayListFilePath"];
+				if(folderPath.Equals("") ) folderPath = Server.MapPath("playList");
 
 			//プレイリストの初期化
-				playListFactory.makeList(folderPass , ref playListFile , playListNum , ref playListObject);
+				playListFactory.makeList(folderPath , ref playListFile , playListNum , ref playListObject);
 			//セッション変数作成
 				Session["playListFile"] = playListFile;
 				Session["playList"] = playListObject;
@@ -146,13 +146,13 @@ namespace jukebox
 			// new file.
 			genreName = "ALL";
 
-			System.String folderPass = (string)Application["PlayListFilePath"];
+			System.String folderPath = (string)Application["PlayListFilePath"];
 
 			//フォルダコードがなければフォルダを選定
-			if(folderPass.Equals("") ) folderPass = Server.MapPath("playList");
+			if(folderPath.Equals("") ) folderPath = Server.MapPath("playList");
 
 			//プレイリストを作る
-			playListFactory.makeList(folderPass , ref playListFile , playListNum , ref playListObject);
+			playListFactory.makeList(folderPath , ref playListFile , playListNum , ref playListObject);
 			
 			//プレイリストの作り直しによるセッション変数の更新
 			Session["playListFile"] = playListFile;

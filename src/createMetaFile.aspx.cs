@@ -80,15 +80,15 @@ namespace jukebox
 			System.Int32 playListIndex = System.Int32.Parse(Request.QueryString["playListIndex"]);
 
 			//プレイリストオブジェクト作成
-			System.String folderPass = (System.String)Application["PlayListFilePath"];
+			System.String folderPath = (System.String)Application["PlayListFilePath"];
 
 			//フォルダ指定がなければ、現フォルダ下のplayListフォルダに設定する
-			if(folderPass.Equals("") ){
-				folderPass = Server.MapPath("playList");
+			if(folderPath.Equals("") ){
+				folderPath = Server.MapPath("playList");
 			}
 
 			//プレイリストオブジェクトを作成
-			playListFactory.makeList(folderPass ,ref playListFile , playListIndex , ref playListObject);
+			playListFactory.makeList(folderPath ,ref playListFile , playListIndex , ref playListObject);
 					
 			//セッション変数の作成
 			Session["playListFile"] = playListFile;

@@ -59,10 +59,10 @@ namespace jukebox
 			// copy is used and that index is ignored.
 			if(this.Session.IsNewSession){
 				//プレイリストの初期化
-				System.String folderPass = (string)Application["PlayListFilePath"];
-				if(folderPass.Equals("") ) folderPass = Server.MapPath("playList");
+				System.String folderPath = (string)Application["PlayListFilePath"];
+				if(folderPath.Equals("") ) folderPath = Server.MapPath("playList");
 
-				playListFactory.makeList(folderPass , ref playListFile , playListNum , ref playListObject);
+				playListFactory.makeList(folderPath , ref playListFile , playListNum , ref playListObject);
 
 				//セッション変数作成
 				Session["playListFile"] = playListFile;
