@@ -20,12 +20,12 @@ namespace jukebox
 		//アプリケーション開始時
 		protected void Application_Start(Object sender, EventArgs e)
 		{
-			//refFolderName接続するプレイリストを含むフォルダのパスを設定
-			string playListFiles = System.Configuration.ConfigurationSettings.AppSettings["PlayListFolderName"];
+			//PlayListFolderName：接続するプレイリストを含むフォルダのパスを設定
+			string playListFolder = System.Configuration.ConfigurationSettings.AppSettings["PlayListFolderName"];
 
 			// An empty value means that the pages use the playList folder under the site root.
-			if(playListFiles != null && !playListFiles.Equals(""))
-				Application["PlayListFilePath"] = playListFiles;
+			if(playListFolder != null && !playListFolder.Equals(""))
+				Application["PlayListFilePath"] = playListFolder;
 			else
 				Application["PlayListFilePath"] = "";
 
