@@ -8,13 +8,13 @@ namespace jukebox
 	{
 		//この３つのメソッドさえ実装すればＯＫ 
 		
-		//代入値は コンテントタイプ
+		//戻り値は コンテントタイプ
 		String getContentType();
 
-		//代入値は 各プレイヤで使われる名称
+		//戻り値は 各プレイヤで使われる名称
 		String getProtocol();
 
-		//代入値は  文字列化されたメタデータ（各プレイヤによって出力は異なる）
+		//戻り値は  文字列化されたメタデータ（各プレイヤによって出力は異なる）
 		String getMetaData(String serverPath ,  clip[] clipList);
 
 	}
